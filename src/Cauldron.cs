@@ -83,8 +83,8 @@ public class Cauldron : MonoBehaviour
 
                 audioSource.PlayOneShot(clipAddWater, AudioManager.instance.volumeSound);
                 particleSystemBubbles.Play();
+                return true;
             }
-            // Returns false even when water was added.
             return false;
         }
     }

@@ -64,7 +64,7 @@ public class Item : MonoBehaviour
   public void FollowHand(Vector3 _hold)
   {
     // Smoothly follow holding position
-    if (Vector2.Distance(transform.position, _hold) < 0.8f)
+    if (Vector3.Distance(transform.position, _hold) < 0.8f)
     {
       GetComponent<Rigidbody>().MovePosition(_hold);
       transform.position = _hold;

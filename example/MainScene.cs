@@ -176,12 +176,12 @@ public static class MainScene
   {
     foreach ((string field, object value) in wiring)
     {
-      Type type = component.GetType();
-      while (type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null)
+      FieldInfo info = null;
+      for (Type type = component.GetType(); info == null; type = type.BaseType)
       {
-        type = type.BaseType;
+        info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
       }
-      type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(component, value);
+      info.SetValue(component, value);
     }
     return component;
   }

@@ -108,8 +108,7 @@ public class Cauldron : MonoBehaviour
     {
         if (currentResult != null)
         {
-            // Quaternion(0,0,0,0) is not a unit rotation.
-            GameObject newPotion = Instantiate(currentResult, potionSpawn.position, new Quaternion(0, 0, 0, 0));
+            GameObject newPotion = Instantiate(currentResult, potionSpawn.position, Quaternion.identity);
             newPotion.GetComponent<Potion>().SetFlaskType(flask.identifier);
             // The flask is destroyed before the player grabs the new potion.
             PlayerController.instance.holdingItem = null;

@@ -28,7 +28,7 @@ public class FlaskShelf : MonoBehaviour
   /// </summary>
   public void Interact(PlayerController _player)
   {
-    GameObject flaskSpawn = Instantiate(flask, _player.GetHand().position, new Quaternion(-90f, 0f, 0f, 0f));
+    GameObject flaskSpawn = Instantiate(flask, _player.GetHand().position, Quaternion.Euler(-90f, 0f, 0f));
     // Assigns through the static instance rather than _player, so this assumes only one player
     // exists.
     PlayerController.instance.holdingItem = flaskSpawn.GetComponent<Item>();

@@ -55,21 +55,21 @@ public class UIOrder : MonoBehaviour
     float timeleft = deadline - Time.time;
     int minutes = (int)(timeleft / 60);
     // For 125.7 seconds left: minutes = 2, seconds = 125 - 120 = 5, shown as "2:05".
-    int secones = (int)timeleft - (int)(minutes * 60);
-    return ((int)minutes) + ":" + PadInt(secones,2);
+    int seconds = (int)timeleft - minutes * 60;
+    return minutes + ":" + PadInt(seconds,2);
   }
 
   /// <summary>
-  /// Builds a format such as "{0:00}" with P zeros, padding N to at least P digits.
+  /// Builds a format such as "{0:00}", one zero per digit, padding number to at least that many digits.
   /// </summary>
-  private static string PadInt(int N, int P)
+  private static string PadInt(int number, int digits)
   {
           //String Padding
   string result = "{0:";
-  for (int i = 0; i < P; i++)
+  for (int i = 0; i < digits; i++)
       result += "0";
   result = result + "}";
-  return string.Format(result, N);
+  return string.Format(result, number);
   }
   #endregion Functions
 }

@@ -182,8 +182,8 @@ public class GameController : MonoBehaviour
     else {
       // Picks 1 to 3 items, each from a random tier; repeated picks raise that item's amount
       // instead of adding a line.
-      int i = Random.Range(1, 4);
-      for (int la = 0; la < i; la++)
+      int itemCount = Random.Range(1, 4);
+      for (int i = 0; i < itemCount; i++)
       {
         switch (Random.Range(1, 4)) {
           // Add Tier 1

@@ -25,8 +25,7 @@ public class UIOrderRequest : MonoBehaviour
   /// sprite under Resources/Interface/Items.
   /// </summary>
   public void SetIcon(string item) {
-    Sprite icon = Instantiate(Resources.Load("Interface/Items/" + item, typeof(Sprite))) as Sprite;
-    this.icon.sprite = icon;
+    icon.sprite = Instantiate(Resources.Load("Interface/Items/" + item, typeof(Sprite))) as Sprite;
   }
   #endregion Functions
 }

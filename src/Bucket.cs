@@ -6,7 +6,7 @@ using UnityEngine;
 public class Bucket : Item
 {
   #region Variables
-  #region Serilizable
+  #region Serializable
   [SerializeField] private GameObject water;
   [SerializeField] private AudioSource audioSource;
   [SerializeField] private AudioClip clipCollision;

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 using Xunit;
 
 /// <summary>
-/// One test a job of shared/JOBS.md, in its order.
+/// One test for each thing the game does, from the main menu to the end screen and the bin.
 /// </summary>
 public class JobTests : Game
 {
